@@ -25,7 +25,6 @@ namespace JewelryMaster
 
         public static Transition mTransition;
         public static FontSys mFontSys;
-        public static TimeRuler mTimeRuler;
 
         public static SpriteFont mFont;
 

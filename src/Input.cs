@@ -27,6 +27,8 @@ namespace JewelryMaster
             // press edge.
             this.LastGamePadStates = this.CurrentGamePadStates;
             this.CurrentGamePadStates = GamePad.GetState(this.PlayerIndex);
+            this.LastKeyboardStates = this.CurrentKeyboardStates;
+            this.CurrentKeyboardStates = Keyboard.GetState(this.PlayerIndex);
         }
 
         /// <summary>

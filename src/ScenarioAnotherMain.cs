@@ -6,7 +6,6 @@ namespace JewelryMaster
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
-    using Microsoft.Xna.Framework.Media;
 
     /// <summary>
     /// Story mode whose dialogue advances with the player's level and can switch to a hidden branch

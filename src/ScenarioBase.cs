@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 
 namespace JewelryMaster
 {
@@ -408,7 +407,7 @@ namespace JewelryMaster
         }
 
         /*** 物語の命令 ***/
-        protected void ChangeOrder(object _NextMessage, object _NextChar, object _NextBalloon)
+        protected void ChangeOrder(object _NextMessage, object _NextChar, object _NextBalloon = null)
         {
             mMessage.mState = ObjState.CHANGE_START;
             mMessage.mNextObj = _NextMessage;

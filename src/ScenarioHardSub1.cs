@@ -4,12 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Miviria;
-using Miviria.Effect;
 using JewelryMaster.MessageList;
-using CharData = JewelryMaster.CommonData.CharacterData;
-using Talk = JewelryMaster.MessageList.Global.Talk;
-using LItem = JewelryMaster.MessageList.PublicCommon.PublicChoiceItem;
 using Staff = JewelryMaster.MessageList.Scenario;
 
 

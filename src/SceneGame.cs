@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 
 namespace JewelryMaster
 {
@@ -638,10 +637,10 @@ namespace JewelryMaster
 					break;
 
 				case GameState.JEWEL_MERGE_WAIT:
-					// The merge result waits for the speed table's mDelete tick count, so the
+					// The merge result waits for the speed table's mEraseDelay tick count, so the
 					// player can see it before the colours change.
 					SpeedParam merge_sp = Global.mGameParam.mSpeedTable.GetParam();
-					if(Global.mGameTime < merge_sp.mDelete)
+					if(Global.mGameTime < merge_sp.mEraseDelay)
 					{
 						break;
 					}
@@ -702,7 +701,7 @@ namespace JewelryMaster
 
 				case GameState.JEWEL_SIEGE_WAIT:
 					SpeedParam siege_sp = Global.mGameParam.mSpeedTable.GetParam();
-					if(Global.mGameTime < siege_sp.mDelete)
+					if(Global.mGameTime < siege_sp.mEraseDelay)
 					{
 						break;
 					}
@@ -890,7 +889,7 @@ namespace JewelryMaster
 
 				case GameState.JEWEL_DELETE_WAIT:
 					SpeedParam del_sp = Global.mGameParam.mSpeedTable.GetParam();
-					if(Global.mGameTime < del_sp.mDelete)
+					if(Global.mGameTime < del_sp.mEraseDelay)
 					{
 						break;
 					}
@@ -962,7 +961,7 @@ namespace JewelryMaster
 				case GameState.STONE_DELETE_WAIT:
 					SpeedParam st_del_sp = Global.mGameParam.mSpeedTable.GetParam();
 					// Deleted stones are blanked at tick 16 of the wait. The rest of the wait then
-					// uses mDelete, so that value should be more than 16.
+					// uses mEraseDelay, so that value should be more than 16.
 					if (Global.mGameTime == 16)
 					{
 						for (int y = 0; y < 20; y++)
@@ -980,7 +979,7 @@ namespace JewelryMaster
 						}
 						break;
 					}
-					if(Global.mGameTime < st_del_sp.mDelete)
+					if(Global.mGameTime < st_del_sp.mEraseDelay)
 					{
 						break;
 					}
@@ -1000,7 +999,7 @@ namespace JewelryMaster
 
 				case GameState.WAIT:
 					SpeedParam next_sp = Global.mGameParam.mSpeedTable.GetParam();
-					if(Global.mGameTime < next_sp.mNext)
+					if(Global.mGameTime < next_sp.mEraseCycle)
 					{
 						break;
 					}

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-using JewelryMaster.Jewelry;
 
 namespace JewelryMaster
 {
@@ -30,6 +29,10 @@ namespace JewelryMaster
         BROOCH1_ANIM,
         BROOCH2_ANIM,
         PotSet_ANIM,
+        BLANK,
+        JEWEL,
+        STONE,
+        WALL,
     };
 
     /// <summary>
@@ -62,7 +65,6 @@ namespace JewelryMaster
         public PartsColor mColor;
         public PartsUnion mUnion;
         public SSiege mSiege;
-        public PartsFlag mFlag;
         public bool mDelete;
         /// <summary>
         /// Indexed by PartsColor, so entries must stay in enum order from BLACK (0) to SUPER (9).
