@@ -19,10 +19,12 @@ namespace JewelryMaster.Tests
         // From the start to the main menu: the logo and title, Start, the fade into the menu.
         public const string ToMenu = " 400\nStart\n 100\n";
 
-        public static string[] Run(string _Script, bool _Trial = true)
+        public static string[] Run(string _Script, bool _Trial = true, int _Seed = 1)
         {
             StorageDevice.RootDirectory = Path.Combine(Path.GetTempPath(), "jm-tests-" + Guid.NewGuid().ToString("N"));
             SaveData.Init();
+            StorageManager.mStorageDevice = null;
+            Global.mRand = new Random(_Seed);
             Global.mMenu = GameMenu.MAIN_GAME;
             Global.mMode = GameMode.NORMAL;
             return Continue(_Script, _Trial);

@@ -1,0 +1,53 @@
+using System.Text;
+using Xunit;
+
+namespace JewelryMaster.Tests
+{
+    public class GameTests
+    {
+        // From the menu into mode select, then NORMAL starts and READY runs out.
+        public const string ToPlay = PadScript.ToMenu + "A\n 60\nA\n 240\n";
+
+        /// <summary>
+        /// Pieces moved across the well and dropped hard, which deletes jewels and stones.
+        /// </summary>
+        public static string Drops(int _Pieces)
+        {
+            StringBuilder script = new StringBuilder();
+            int[] moves = { -4, -3, -2, -1, 0, 1, 2, 3, 4 };
+            for (int k = 0; k < _Pieces; k++)
+            {
+                int move = moves[(k * 5) % moves.Length];
+                for (int i = 0; i < System.Math.Abs(move); i++)
+                {
+                    script.Append(move < 0 ? "DPadLeft\n\n" : "DPadRight\n\n");
+                }
+                script.Append("DPadUp\n 40\n");
+            }
+            return script.ToString();
+        }
+
+        [Fact]
+        public void AGamePlaysFromModeSelectAndRetiresBackToIt()
+        {
+            string[] lines = PadScript.Run(ToPlay + Drops(40) + "Start\n 10\nDPadDown\n 5\nA\n 300\nA\n 60\n");
+
+            int select = PadScript.Find(lines, "text: NORMAL / HARD / ANOTHER");
+            int ready = PadScript.Find(lines, "sounds: se_ready", select);
+            int go = PadScript.Find(lines, "sounds: se_go", ready);
+            int plop = PadScript.Find(lines, "se_block_plop", go);
+            int delete = PadScript.Find(lines, "se_del_jewel", plop);
+            int pause = PadScript.Find(lines, "CONTINUE / RETIRE", delete);
+            int over = PadScript.Find(lines, "se_game_over_1", pause);
+            int back = PadScript.Find(lines, "text: NORMAL / HARD / ANOTHER", over);
+            Assert.True(select > 0 && ready > select && go > ready && plop > go);
+            Assert.True(delete > plop, "no jewel was deleted");
+            Assert.True(pause > delete && over > pause && back > over);
+
+            // The HUD after the deletion: message, score, jewels, level and time.
+            string[] hud = lines[delete + 1].Split(" | ")[1].Substring("text: ".Length).Split(" / ");
+            Assert.NotEqual("0", hud[1]);
+            Assert.NotEqual("0", hud[2]);
+        }
+    }
+}
