@@ -44,7 +44,7 @@ namespace JewelryMaster.Tests
             Assert.NotNull(StorageManager.mStorageDevice);
             Assert.False(File.Exists(StorageFile()));
 
-            SaveData.mKeyConfig.mLeftRot = Buttons.X;
+            SaveData.mKeyConfig.mLeftRot = Buttons.B;
             SaveData.mScenario[1] = ScenarioID.SUB2;
             SaveData.mGoodWill[2] = 4321;
             SaveData.mRecord[0, 0] = new SaveData.Record { mScore = 12345, mLevel = -1 };
@@ -64,7 +64,7 @@ namespace JewelryMaster.Tests
 
             SaveData.Init();
             Select();
-            Assert.Equal(Buttons.X, SaveData.mKeyConfig.mLeftRot);
+            Assert.Equal(Buttons.B, SaveData.mKeyConfig.mLeftRot);
             Assert.Equal(ScenarioID.SUB2, SaveData.mScenario[1]);
             Assert.Equal(4321, SaveData.mGoodWill[2]);
             Assert.Equal(12345, SaveData.mRecord[0, 0].mScore);

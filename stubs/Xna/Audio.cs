@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Microsoft.Xna.Framework.Audio
 {
-    public enum AudioStopOptions { AsAuthored, Immediate }
+    public enum AudioStopOptions { AsAuthored }
 
     internal static class AudioFile
     {
@@ -22,9 +22,7 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class AudioCategory
     {
-        public float Volume { get; private set; }
-
-        public void SetVolume(float volume) { Volume = volume; }
+        public void SetVolume(float volume) { }
     }
 
     public class AudioEngine : IDisposable
@@ -58,18 +56,11 @@ namespace Microsoft.Xna.Framework.Audio
         internal Cue(string name) { Name = name; }
 
         public string Name { get; private set; }
-        public bool IsPlaying { get; private set; }
-        public bool IsPaused { get; private set; }
 
-        public void Play()
-        {
-            IsPlaying = true;
-            Host.PlaySound(Name);
-        }
-
-        public void Pause() { IsPaused = true; }
-        public void Resume() { IsPaused = false; }
-        public void Stop(AudioStopOptions options) { IsPlaying = false; }
+        public void Play() { Host.PlaySound(Name); }
+        public void Pause() { }
+        public void Resume() { }
+        public void Stop(AudioStopOptions options) { }
         public void Dispose() { }
     }
 }

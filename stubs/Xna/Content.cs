@@ -15,7 +15,7 @@ namespace Microsoft.Xna.Framework.Content
     /// <summary>
     /// Loads and caches assets; safe to call from several threads at once.
     /// </summary>
-    public class ContentManager : IDisposable
+    public class ContentManager
     {
         private readonly Dictionary<string, object> mLoaded = new Dictionary<string, object>();
 
@@ -23,11 +23,9 @@ namespace Microsoft.Xna.Framework.Content
 
         public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
         {
-            ServiceProvider = serviceProvider;
             RootDirectory = rootDirectory;
         }
 
-        public IServiceProvider ServiceProvider { get; private set; }
         public string RootDirectory { get; set; }
 
         public T Load<T>(string assetName)
@@ -61,7 +59,5 @@ namespace Microsoft.Xna.Framework.Content
         {
             lock (mLoaded) { mLoaded.Clear(); }
         }
-
-        public void Dispose() { Unload(); }
     }
 }

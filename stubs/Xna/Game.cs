@@ -42,8 +42,6 @@ namespace Microsoft.Xna.Framework
 
         internal GameComponentCollection(Game game) { mGame = game; }
 
-        public int Count { get { return mItems.Count; } }
-
         /// <summary>
         /// A component added once the game has started is initialized at once.
         /// </summary>
@@ -54,8 +52,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public bool Remove(GameComponent component) { return mItems.Remove(component); }
-
-        public bool Contains(GameComponent component) { return mItems.Contains(component); }
     }
 
     public class GameComponent : IDisposable
@@ -131,8 +127,6 @@ namespace Microsoft.Xna.Framework
             mGame = game;
             game.mGraphicsDeviceManager = this;
         }
-
-        public GraphicsDevice GraphicsDevice { get { return mGame.GraphicsDevice; } }
 
         internal void CreateDevice()
         {

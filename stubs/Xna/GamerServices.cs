@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public enum NotificationPosition { TopLeft, TopCenter, TopRight, CenterLeft, Center, CenterRight, BottomLeft, BottomCenter, BottomRight }
+    public enum NotificationPosition { BottomLeft }
 
     public static class Guide
     {
@@ -120,8 +120,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class SignedInGamerCollection
     {
         internal readonly List<SignedInGamer> mGamers = new List<SignedInGamer>();
-
-        public int Count { get { return mGamers.Count; } }
 
         public Enumerator GetEnumerator() { return new Enumerator(mGamers.GetEnumerator()); }
 

@@ -33,13 +33,13 @@ namespace Microsoft.Xna.Framework.Graphics
     }
 
     public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
-    public enum SaveStateMode { None, SaveState }
-    public enum SpriteEffects { None, FlipHorizontally, FlipVertically }
+    public enum SpriteSortMode { Deferred, Immediate }
+    public enum SaveStateMode { None }
+    public enum SpriteEffects { None }
     public enum Blend { Zero, One, SourceColor, SourceAlpha, InverseSourceAlpha }
-    public enum BlendFunction { Add, Subtract }
-    public enum CompareFunction { Always, Greater }
-    public enum TextureAddressMode { Wrap, Mirror, Clamp }
+    public enum BlendFunction { Add }
+    public enum CompareFunction { Greater }
+    public enum TextureAddressMode { Mirror }
 
     public class DisplayMode
     {
@@ -131,9 +131,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class SpriteBatch
     {
-        public SpriteBatch(GraphicsDevice graphicsDevice) { GraphicsDevice = graphicsDevice; }
-
-        public GraphicsDevice GraphicsDevice { get; private set; }
+        public SpriteBatch(GraphicsDevice graphicsDevice) { }
 
         public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix) { }
         public void End() { }

@@ -16,8 +16,6 @@ namespace Microsoft.Xna.Framework.Input
         Back = 0x20,
         A = 0x1000,
         B = 0x2000,
-        X = 0x4000,
-        Y = 0x8000,
         LeftThumbstickLeft = 0x200000,
         LeftThumbstickUp = 0x10000000,
         LeftThumbstickDown = 0x20000000,

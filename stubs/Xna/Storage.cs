@@ -14,8 +14,6 @@ namespace Microsoft.Xna.Framework.Storage
 
         internal StorageDevice() { }
 
-        public bool IsConnected { get { return RootDirectory != null; } }
-
         public StorageContainer OpenContainer(string titleName)
         {
             return new StorageContainer(Path.Combine(RootDirectory, titleName));
