@@ -37,6 +37,7 @@ namespace Microsoft.Xna.Framework
         internal static GamePadState sPad;
         internal static KeyboardState sKeyboard;
 
+        private static readonly object sLock = new object();
         internal static readonly List<string> sTexts = new List<string>();
         internal static readonly List<string> sImages = new List<string>();
         internal static readonly List<string> sSounds = new List<string>();
@@ -181,12 +182,12 @@ namespace Microsoft.Xna.Framework
 
         internal static void DrawText(string text)
         {
-            lock (sTexts) { sTexts.Add(text); }
+            lock (sLock) { sTexts.Add(text); }
         }
 
         internal static void DrawImage(string name)
         {
-            lock (sTexts)
+            lock (sLock)
             {
                 if (!sImages.Contains(name))
                 {
@@ -197,7 +198,7 @@ namespace Microsoft.Xna.Framework
 
         internal static void PlaySound(string name)
         {
-            lock (sTexts) { sSounds.Add(name); }
+            lock (sLock) { sSounds.Add(name); }
         }
 
         /// <summary>
@@ -206,7 +207,7 @@ namespace Microsoft.Xna.Framework
         internal static void Present()
         {
             string line;
-            lock (sTexts)
+            lock (sLock)
             {
                 line = " | text: " + string.Join(" / ", sTexts)
                     + " | images: " + string.Join(", ", sImages)
