@@ -151,7 +151,7 @@ namespace Microsoft.Xna.Framework
 
         public GameComponentCollection Components { get; private set; }
         public GameServiceContainer Services { get; private set; }
-        public ContentManager Content { get; set; }
+        public ContentManager Content { get; private set; }
         public GraphicsDevice GraphicsDevice { get; internal set; }
 
         internal void ComponentAdded(GameComponent component)

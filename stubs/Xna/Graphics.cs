@@ -98,7 +98,7 @@ namespace Microsoft.Xna.Framework.Graphics
             Height = (header[20] << 24) | (header[21] << 16) | (header[22] << 8) | header[23];
         }
 
-        public string Name { get; set; }
+        public string Name { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
     }
@@ -117,8 +117,8 @@ namespace Microsoft.Xna.Framework.Graphics
             LineSpacing = (int)Math.Ceiling(size * 96f / 72f);
         }
 
-        public int LineSpacing { get; set; }
-        public float Spacing { get; set; }
+        public int LineSpacing { get; private set; }
+        public float Spacing { get; private set; }
 
         public Vector2 MeasureString(string text)
         {
