@@ -240,7 +240,7 @@ namespace JewelryMaster
 
 			spriteBatch.End();
 
-			spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix );
+			spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix );
 			GraphicsDevice.SamplerStates[ 0 ].AddressU = TextureAddressMode.Mirror;
 
 			renderState.SourceBlend = Blend.SourceAlpha;
@@ -249,7 +249,7 @@ namespace JewelryMaster
 
 			spriteBatch.End();
 
-			spriteBatch.Begin( SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix );
+			spriteBatch.Begin( SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix );
 			GraphicsDevice.SamplerStates[ 0 ].AddressU = TextureAddressMode.Mirror;
 
 			renderState.SourceBlend = Blend.SourceAlpha;

@@ -168,7 +168,7 @@ namespace JewelryMaster {
 
 			Vector2 diff = new Vector2(16, 16);
 			//cube
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			// Immediate-mode SpriteBatch sets its own render states at Begin, so these overrides
 			// apply to this batch: multiply blend (dest * source color), which darkens the
 			// backdrop under each cube into a shadow.
@@ -191,7 +191,7 @@ namespace JewelryMaster {
 			spriteBatch.End();
 
 			//circle
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			render.AlphaBlendOperation = BlendFunction.Add;
 			render.SourceBlend = Blend.SourceAlpha;
 			render.DestinationBlend = Blend.InverseSourceAlpha;
@@ -203,7 +203,7 @@ namespace JewelryMaster {
 			spriteBatch.Draw(mCircleTex[(int)mBgColor, 1], new Vector2(480, 544), null, new Color(bColor, 0.6f), mRotateAngle[1], new Vector2(mCircleTex[(int)mBgColor, 1].Width / 2, mCircleTex[(int)mBgColor, 1].Height / 2), 1.0f * mScale, SpriteEffects.None, 0);
 			spriteBatch.End();
 
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			render.AlphaBlendOperation = BlendFunction.Add;
 			// One/One blending is additive, so this circle brightens what lies under it.
 			render.SourceBlend = Blend.One;
@@ -211,7 +211,7 @@ namespace JewelryMaster {
 			spriteBatch.Draw(mCircleTex[(int)mBgColor, 2], new Vector2(480, 544), null, new Color(bColor, 1.0f), mRotateAngle[2], new Vector2(mCircleTex[(int)mBgColor, 2].Width / 2, mCircleTex[(int)mBgColor, 2].Height / 2), 1.0f * mScale, SpriteEffects.None, 0);
 			spriteBatch.End();
 
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			render.AlphaBlendOperation = BlendFunction.Add;
 			render.SourceBlend = Blend.Zero;
 			render.DestinationBlend = Blend.SourceColor;
@@ -221,7 +221,7 @@ namespace JewelryMaster {
 			spriteBatch.End();
 
 			//fractal
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			// Mirror addressing along U lets the source rectangle, four texture widths wide, tile
 			// without visible seams.
 			GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
@@ -233,7 +233,7 @@ namespace JewelryMaster {
 			spriteBatch.Draw(mFractalTex[(int)mBgColor, 0], mFractalPos[0], new Rectangle(0, 0, mFractalTex[(int)mBgColor, 0].Width * 4, mFractalTex[(int)mBgColor, 0].Height), new Color(bColor, mFractalAlpha[0].A), 0, new Vector2(0, 0), 2.0f * mScale, SpriteEffects.None, 0);
 			spriteBatch.End();
 
-			spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
+			spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
 			GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
 			render.AlphaBlendOperation = BlendFunction.Add;
 			render.SourceBlend = Blend.SourceAlpha;

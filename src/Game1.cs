@@ -66,7 +66,11 @@ namespace JewelryMaster
                 Global.preSceneID = Global.currentSceneID;
                 Global.currentSceneID = Global.nextSceneID;
                 mScene = CreateScene(Global.currentSceneID);
-                Components.Add(mScene);
+                // The new scene loads its content here, after the title's preloads are done with it.
+                lock (Content)
+                {
+                    Components.Add(mScene);
+                }
             }
             base.Update(gameTime);
         }

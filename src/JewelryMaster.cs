@@ -295,16 +295,21 @@ namespace JewelryMaster
 			// compete with each other.
 			Thread.CurrentThread.SetProcessorAffinity(new int[] { 3 });
 			this._loading1 = true;
-			for (int i = 0; i < 4; i++)
+			// The ContentManager is not safe for several threads at once: the preloads and the
+			// scenes' own loads take turns on it.
+			lock (base.Game.Content)
 			{
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l00", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l01", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l02", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l03", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l04", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l05", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l06", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l07", i + 1, this._Path));
+				for (int i = 0; i < 4; i++)
+				{
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l00", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l01", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l02", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l03", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l04", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l05", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l06", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/normal{0:d2}/nor{0:d2}_l07", i + 1, this._Path));
+				}
 			}
 			this._loading1 = false;
 		}
@@ -316,17 +321,20 @@ namespace JewelryMaster
 		{
 			Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
 			this._loading2 = true;
-			for (int i = 0; i < 4; i++)
+			lock (base.Game.Content)
 			{
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l00", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l01", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l02", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l03", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l04", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l05", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l06", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l07", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l08", i + 1, this._Path));
+				for (int i = 0; i < 4; i++)
+				{
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l00", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l01", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l02", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l03", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l04", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l05", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l06", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l07", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l08", i + 1, this._Path));
+				}
 			}
 			this._loading2 = false;
 		}
@@ -338,13 +346,16 @@ namespace JewelryMaster
 		{
 			Thread.CurrentThread.SetProcessorAffinity(new int[] { 5 });
 			this._loading3 = true;
-			for (int i = 0; i < 4; i++)
+			lock (base.Game.Content)
 			{
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l00", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l01", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l02", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l03", i + 1, this._Path));
-				base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l04", i + 1, this._Path));
+				for (int i = 0; i < 4; i++)
+				{
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l00", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l01", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l02", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l03", i + 1, this._Path));
+					base.Game.Content.Load<Texture2D>(string.Format("Image/{1}/another{0:d2}/ano{0:d2}_l04", i + 1, this._Path));
+				}
 			}
 			this._loading3 = false;
 		}

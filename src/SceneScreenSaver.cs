@@ -328,6 +328,7 @@ namespace JewelryMaster
                                 // NextWait, then moves on to the next texture and position.
                                 mChara.mAlpha = 0;
                                 mChara.mState = Chara.State.NextWait;
+                                mChara.mTime = 0;
 
                                 // Waits until the new background has loaded before accepting input
                                 // again.

@@ -69,11 +69,10 @@ namespace JewelryMaster
             {
                 this.mAlpha += this.mStepAlpha;
                 // The stop test depends on the fade direction, so overshooting in either direction
-                // snaps to the target. When the step is 0 (target equals current alpha), mMove
-                // stays true and IsMove never clears.
+                // snaps to the target. A step of 0 (target equals current alpha) ends at once.
                 if (
                     ((this.mStepAlpha < 0.0f) && (this.mAlpha <= this.mTargetAlpha)) ||
-                    ((this.mStepAlpha > 0.0f) && (this.mAlpha >= this.mTargetAlpha))
+                    ((this.mStepAlpha >= 0.0f) && (this.mAlpha >= this.mTargetAlpha))
                 )
                 {
                     this.mAlpha = this.mTargetAlpha;
@@ -112,7 +111,7 @@ namespace JewelryMaster
                 this.spriteBatch.DrawString(Global.mFont, _SaveMsg, new Vector2(Global.SAFE_AREA.Right - _SaveMsgSize.X, Global.SAFE_AREA.Top), Color.White);
             }
             this.spriteBatch.End();
-            base.Update(gameTime);
+            base.Draw(gameTime);
         }
         /// <summary>
         /// フェイド開始
@@ -133,6 +132,7 @@ namespace JewelryMaster
         {
             if (_Time == 0)
             {
+                this.mMove = false;
                 this.mNextSceneID = _NextSceneID;
                 this.mAlpha = _Alpha;
                 this.mColor.A = (byte)(255f * this.mAlpha);

@@ -40,6 +40,13 @@ namespace JewelryMaster.Tests
         }
 
         [Fact]
+        public void TheKeyboardMovesTheCursorAndEnters()
+        {
+            string[] lines = Menu("Down\n\nEnter\n 70\n");
+            Assert.Contains("text: NORMAL / RANK / SCORE / LEVEL", PadScript.Last(lines));
+        }
+
+        [Fact]
         public void TheRecordScreenWrapsLeftFromNormalToAnother()
         {
             string[] lines = Menu("DPadDown\n\nA\n 70\nDPadLeft\n 5\n");

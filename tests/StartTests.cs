@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace JewelryMaster.Tests
@@ -15,6 +16,17 @@ namespace JewelryMaster.Tests
             // In trial mode the storage selection is skipped: nothing is loaded.
             Assert.Equal(-1, PadScript.Find(lines, "Now Loading..."));
             Assert.Contains("sounds: se_start", lines[menu - 2]);
+        }
+
+        [Fact]
+        public void AFadeToTheAlphaAlreadyShownEndsAndAsksForItsScene()
+        {
+            // The main menu has faded in: the overlay is clear.
+            PadScript.Run(PadScript.ToMenu);
+            Global.mTransition.SetFade(0f, 30, SceneID.RECORD);
+            Global.mTransition.Update(new GameTime());
+            Assert.False(Global.mTransition.IsMove);
+            Assert.Equal(SceneID.RECORD, Global.nextSceneID);
         }
     }
 }
