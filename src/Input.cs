@@ -65,24 +65,24 @@ namespace JewelryMaster
             // 左スティック
             if ((SaveData.mKeyConfig.mMove & Key.APL_STICK) == Key.APL_STICK)
             {
-                float _HSlash;
-                float _VSlash;
-                _HSlash = this.CurrentGamePadStates.ThumbSticks.Left.X;
-                _VSlash = this.CurrentGamePadStates.ThumbSticks.Left.Y;
+                float _HTilt;
+                float _VTilt;
+                _HTilt = this.CurrentGamePadStates.ThumbSticks.Left.X;
+                _VTilt = this.CurrentGamePadStates.ThumbSticks.Left.Y;
                 // Axis values beyond ±0.5 count as pressed, so a small tilt does nothing.
-                if (_VSlash > 0.5f)
+                if (_VTilt > 0.5f)
                 {
                     _Input |= 0x01;
                 }
-                if (_VSlash < -0.5f)
+                if (_VTilt < -0.5f)
                 {
                     _Input |= 0x02;
                 }
-                if (_HSlash < -0.5f)
+                if (_HTilt < -0.5f)
                 {
                     _Input |= 0x04;
                 }
-                if (_HSlash > 0.5f)
+                if (_HTilt > 0.5f)
                 {
                     _Input |= 0x08;
                 }

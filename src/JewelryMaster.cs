@@ -52,14 +52,14 @@ namespace JewelryMaster
 		{
 			Global.mFontSys.SetSpriteBatch(spriteBatch);
 			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
-			Vector2 vector = new Vector2(100f, 0f);
+			Vector2 pos = new Vector2(100f, 0f);
 			for (int i = 0; i < this.mMsgList.Count; i++)
 			{
 				DebugMsg.Msg msg = this.mMsgList[i];
-				Global.mFontSys.DrawString(msg.mStr, vector, msg.mColor, new Vector2(0.75f, 0.75f));
+				Global.mFontSys.DrawString(msg.mStr, pos, msg.mColor, new Vector2(0.75f, 0.75f));
 				// Each line is drawn 42 units below the previous one, starting at (100, 0), at
 				// 0.75 scale.
-				vector.Y += 42f;
+				pos.Y += 42f;
 			}
 			spriteBatch.End();
 		}
@@ -171,7 +171,7 @@ namespace JewelryMaster
 				break;
 			case SceneTitle.State.TITLE_VIEW:
 			{
-				bool flag = false;
+				bool startPressed = false;
 				// The first pad, in index order, that holds Start or A becomes the controlling
 				// player for the rest of the session.
 				for (int i = 0; i < 4; i++)
@@ -180,31 +180,27 @@ namespace JewelryMaster
 					if (state.IsButtonDown(Buttons.Start) || state.IsButtonDown(Buttons.A))
 					{
 						this.input.PlayerIndex = (PlayerIndex)i;
-						flag = true;
+						startPressed = true;
 						break;
 					}
 				}
-				if (flag)
+				if (startPressed)
 				{
 					this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
-					bool flag2 = true;
+					bool needSignIn = true;
 					// If that pad already has a signed-in profile, it is used directly and no
 					// sign-in prompt is shown.
-					using (SignedInGamerCollection.Enumerator enumerator = Gamer.SignedInGamers.GetEnumerator())
+					foreach (SignedInGamer gamer in Gamer.SignedInGamers)
 					{
-						while (enumerator.MoveNext())
+						if (gamer.PlayerIndex == this.input.PlayerIndex)
 						{
-							SignedInGamer gamer = enumerator.Current;
-							if (gamer.PlayerIndex == this.input.PlayerIndex)
-							{
-								Global.mGamer = gamer;
-								this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
-								flag2 = false;
-								break;
-							}
+							Global.mGamer = gamer;
+							this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
+							needSignIn = false;
+							break;
 						}
 					}
-					if (flag2)
+					if (needSignIn)
 					{
 						this.mState = SceneTitle.State.SELECT_GAMERTAG_BEGIN;
 						break;
@@ -226,21 +222,17 @@ namespace JewelryMaster
 			case SceneTitle.State.SELECT_GAMERTAG_WAIT:
 				if (!Guide.IsVisible)
 				{
-					bool flag3 = false;
-					using (SignedInGamerCollection.Enumerator enumerator2 = Gamer.SignedInGamers.GetEnumerator())
+					bool signedIn = false;
+					foreach (SignedInGamer gamer in Gamer.SignedInGamers)
 					{
-						while (enumerator2.MoveNext())
+						if (gamer.PlayerIndex == this.input.PlayerIndex)
 						{
-							SignedInGamer gamer2 = enumerator2.Current;
-							if (gamer2.PlayerIndex == this.input.PlayerIndex)
-							{
-								Global.mGamer = gamer2;
-								flag3 = true;
-								break;
-							}
+							Global.mGamer = gamer;
+							signedIn = true;
+							break;
 						}
 					}
-					if (flag3)
+					if (signedIn)
 					{
 						this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
 						break;
@@ -380,10 +372,10 @@ namespace JewelryMaster
 				if (this.mTime % 120 < 90)
 				{
 					string text = "PRESS START BUTTON";
-					Vector2 vector = Global.mFont.MeasureString(text);
+					Vector2 textSize = Global.mFont.MeasureString(text);
 					// Centres the text on the point (960, 800) by subtracting half of its measured
 					// size.
-					this.spriteBatch.DrawString(Global.mFont, text, new Vector2(960f, 800f) - vector / 2f, Color.White);
+					this.spriteBatch.DrawString(Global.mFont, text, new Vector2(960f, 800f) - textSize / 2f, Color.White);
 				}
 				break;
 			}
@@ -656,7 +648,7 @@ namespace JewelryMaster
 			{
 				return;
 			}
-			this.mSpeedTable.Panish();
+			this.mSpeedTable.Punish();
 			this.mPunished = true;
 		}
 	}
@@ -667,7 +659,7 @@ namespace JewelryMaster
 			: base(game)
 		{
 			this.engine = new AudioEngine("Content\\Audio\\JewelryMaster.xgs");
-			this.seWavebank = new WaveBank(this.engine, "Content\\Audio\\se.xwb");
+			this.seWaveBank = new WaveBank(this.engine, "Content\\Audio\\se.xwb");
 			this.seSoundBank = new SoundBank(this.engine, "Content\\Audio\\se.xsb");
 			// The music wave bank is opened for streaming, with offset 0 and packet size 4,
 			// instead of being loaded into memory.
@@ -748,10 +740,10 @@ namespace JewelryMaster
 						this.seSoundBank.Dispose();
 						this.seSoundBank = null;
 					}
-					if (this.seWavebank != null)
+					if (this.seWaveBank != null)
 					{
-						this.seWavebank.Dispose();
-						this.seWavebank = null;
+						this.seWaveBank.Dispose();
+						this.seWaveBank = null;
 					}
 					if (this.bgmSoundBank != null)
 					{
@@ -782,7 +774,7 @@ namespace JewelryMaster
 
 		private SoundBank bgmSoundBank;
 
-		private WaveBank seWavebank;
+		private WaveBank seWaveBank;
 
 		private WaveBank bgmWaveBank;
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using JewelryMaster.MessageList;
-using Staff = JewelryMaster.MessageList.Scenario;
 
 
 namespace JewelryMaster
@@ -32,36 +31,36 @@ namespace JewelryMaster
             if (Global.mJapanese)
             {
                 // 異様な気配
-                mScenarioData.Add(new ScenarioData(   0, Staff.Hard_SubA01_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData(   0, Scenario.Hard_SubA01_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
                 // Scenes must stay in rising level order, since Update tests only the entry at
                 // mScenarioDataIdx.
-                mScenarioData.Add(new ScenarioData( 100, Staff.Hard_SubA02_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 200, Staff.Hard_SubA03_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 300, Staff.Hard_SubA04_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA04_Normal,   CharaID.c00_09, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Hard_SubA05_Good,   CharaID.c00_08, BalloonType.LOUD,   Staff.Hard_SubA05_Normal,   CharaID.c00_09, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Hard_SubA06_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA06_Normal,   CharaID.c00_07, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Hard_SubA07_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 100, Scenario.Hard_SubA02_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Hard_SubA03_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Hard_SubA04_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA04_Normal,   CharaID.c00_09, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Hard_SubA05_Good,   CharaID.c00_08, BalloonType.LOUD,   Scenario.Hard_SubA05_Normal,   CharaID.c00_09, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Hard_SubA06_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA06_Normal,   CharaID.c00_07, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Hard_SubA07_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
                 // Both branches of this scene use the same portrait and loud balloon, so only the
                 // text differs.
-                mScenarioData.Add(new ScenarioData( 700, Staff.Hard_SubA08_Good,   CharaID.c00_08, BalloonType.LOUD,   Staff.Hard_SubA08_Normal,   CharaID.c00_08, BalloonType.LOUD));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Hard_SubA09_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA09_Normal,   CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Hard_SubA10_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Hard_SubA11_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA11_Normal,   CharaID.c00_07, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Hard_SubA08_Good,   CharaID.c00_08, BalloonType.LOUD,   Scenario.Hard_SubA08_Normal,   CharaID.c00_08, BalloonType.LOUD));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Hard_SubA09_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA09_Normal,   CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Hard_SubA10_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Hard_SubA11_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA11_Normal,   CharaID.c00_07, BalloonType.NORMAL));
             }
             else
             {
                 // 異様な気配
-                mScenarioData.Add(new ScenarioData(   0, Staff.Hard_SubA01_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 100, Staff.Hard_SubA02_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 200, Staff.Hard_SubA03_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 300, Staff.Hard_SubA04_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA04_Normal,   CharaID.c00_09, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Hard_SubA05_Good,   CharaID.c00_08, BalloonType.LOUD,   Staff.Hard_SubA05_Normal,   CharaID.c00_09, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Hard_SubA06_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA06_Normal,   CharaID.c00_07, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Hard_SubA07_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 700, Staff.Hard_SubA08_Good,   CharaID.c00_08, BalloonType.LOUD,   Staff.Hard_SubA08_Normal,   CharaID.c00_08, BalloonType.LOUD));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Hard_SubA09_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA09_Normal,   CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Hard_SubA10_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Hard_SubA11_Good,   CharaID.c00_08, BalloonType.NORMAL, Staff.Hard_SubA11_Normal,   CharaID.c00_07, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData(   0, Scenario.Hard_SubA01_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 100, Scenario.Hard_SubA02_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Hard_SubA03_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Hard_SubA04_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA04_Normal,   CharaID.c00_09, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Hard_SubA05_Good,   CharaID.c00_08, BalloonType.LOUD,   Scenario.Hard_SubA05_Normal,   CharaID.c00_09, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Hard_SubA06_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA06_Normal,   CharaID.c00_07, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Hard_SubA07_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Hard_SubA08_Good,   CharaID.c00_08, BalloonType.LOUD,   Scenario.Hard_SubA08_Normal,   CharaID.c00_08, BalloonType.LOUD));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Hard_SubA09_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA09_Normal,   CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Hard_SubA10_Common,                                    CharaID.c00_08, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Hard_SubA11_Good,   CharaID.c00_08, BalloonType.NORMAL, Scenario.Hard_SubA11_Normal,   CharaID.c00_07, BalloonType.NORMAL));
             }
 
             // Shows the opening portrait before the first scene fires.

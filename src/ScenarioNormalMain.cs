@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using JewelryMaster.MessageList;
-using Staff = JewelryMaster.MessageList.Scenario;
 
 
 namespace JewelryMaster
@@ -35,59 +34,59 @@ namespace JewelryMaster
             if (Global.mJapanese)
             {
                 // 初めての敵
-                mScenarioData.Add(new ScenarioData(   0, Staff.Normal_Main01_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData(   0, Scenario.Normal_Main01_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
                 // Scenes are listed in rising level order; Update compares the current level with
                 // the level of the entry at mScenarioDataIdx, so entries out of order would fire
                 // early.
-                mScenarioData.Add(new ScenarioData( 100, Staff.Normal_Main02_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 100, Scenario.Normal_Main02_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
                 // Branching scenes carry good, normal and bad lines, each with its own portrait
                 // and balloon.
-                mScenarioData.Add(new ScenarioData( 200, Staff.Normal_Main03_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main03_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main03_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 300, Staff.Normal_Main04_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main04_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main04_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Normal_Main05,                                             CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Normal_Main06,                                             CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Normal_Main07_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main07_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main07_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 700, Staff.Normal_Main08_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main08_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main08_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Normal_Main09_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main09_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main09_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Normal_Main10_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Normal_Main11_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main11_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main11_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Normal_Main03_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main03_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main03_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Normal_Main04_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main04_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main04_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Normal_Main05,                                             CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Normal_Main06,                                             CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Normal_Main07_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main07_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main07_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Normal_Main08_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main08_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main08_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Normal_Main09_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main09_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main09_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Normal_Main10_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Normal_Main11_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main11_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main11_Bad,      CharaID.c02_02, BalloonType.NORMAL));
                 // 祭りのオカルトは続く
-                mScenarioData.Add(new ScenarioData( 200, Staff.Normal_Main03_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Normal_Main03_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
                 // The hidden scenes start at index 11; Update jumps straight to that index, so
                 // adding or removing a main scene above shifts where the hidden run begins.
-                mScenarioData.Add(new ScenarioData( 300, Staff.Normal_Main04_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Normal_Main05_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Normal_Main06_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Normal_Main07_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 700, Staff.Normal_Main08_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Normal_Main09_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Normal_Main10_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Normal_Main11_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Normal_Main04_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Normal_Main05_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Normal_Main06_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Normal_Main07_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Normal_Main08_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Normal_Main09_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Normal_Main10_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Normal_Main11_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
             }
             else
             {
                 // 初めての敵
-                mScenarioData.Add(new ScenarioData(   0, Staff.Normal_Main01_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 100, Staff.Normal_Main02_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 200, Staff.Normal_Main03_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main03_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main03_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 300, Staff.Normal_Main04_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main04_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main04_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Normal_Main05,                                             CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Normal_Main06,                                             CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Normal_Main07_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main07_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main07_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 700, Staff.Normal_Main08_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main08_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main08_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Normal_Main09_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main09_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main09_Bad,      CharaID.c02_02, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Normal_Main10_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Normal_Main11_Good,   CharaID.c02_01, BalloonType.NORMAL, Staff.Normal_Main11_Normal,     CharaID.c02_00, BalloonType.NORMAL, Staff.Normal_Main11_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData(   0, Scenario.Normal_Main01_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 100, Scenario.Normal_Main02_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Normal_Main03_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main03_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main03_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Normal_Main04_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main04_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main04_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Normal_Main05,                                             CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Normal_Main06,                                             CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Normal_Main07_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main07_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main07_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Normal_Main08_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main08_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main08_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Normal_Main09_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main09_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main09_Bad,      CharaID.c02_02, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Normal_Main10_Common,                                      CharaID.c02_00, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Normal_Main11_Good,   CharaID.c02_01, BalloonType.NORMAL, Scenario.Normal_Main11_Normal,     CharaID.c02_00, BalloonType.NORMAL, Scenario.Normal_Main11_Bad,      CharaID.c02_02, BalloonType.NORMAL));
                 // 祭りのオカルトは続く
-                mScenarioData.Add(new ScenarioData( 200, Staff.Normal_Main03_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 300, Staff.Normal_Main04_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 400, Staff.Normal_Main05_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 500, Staff.Normal_Main06_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 600, Staff.Normal_Main07_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 700, Staff.Normal_Main08_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 800, Staff.Normal_Main09_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 900, Staff.Normal_Main10_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
-                mScenarioData.Add(new ScenarioData( 999, Staff.Normal_Main11_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 200, Scenario.Normal_Main03_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 300, Scenario.Normal_Main04_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 400, Scenario.Normal_Main05_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 500, Scenario.Normal_Main06_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 600, Scenario.Normal_Main07_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 700, Scenario.Normal_Main08_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 800, Scenario.Normal_Main09_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 900, Scenario.Normal_Main10_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
+                mScenarioData.Add(new ScenarioData( 999, Scenario.Normal_Main11_Hidden,                                      CharaID.c02_04, BalloonType.NORMAL));
             }
 
             // Shows the first portrait before any scene has been reached.

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using JewelryMaster.MessageList;
-using Staff = JewelryMaster.MessageList.Scenario;
 
 
 namespace JewelryMaster
@@ -23,17 +22,17 @@ namespace JewelryMaster
             mScenarioCtrl.Add(new ScenarioCtrl(200, 3000));
             mScenarioCtrl.Add(new ScenarioCtrl(500, 5000));
             mScenarioCtrl.Add(new ScenarioCtrl(800, 6800));
-            mScenarioData.Add(new ScenarioData(   0, Staff.Normal_SubA01_Common,                CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 100, Staff.Normal_SubA02_Common,                CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 200, Staff.Normal_SubA03_Good,   CharaID.c02_05, BalloonType.NORMAL, Staff.Normal_SubA03_Normal,   CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 300, Staff.Normal_SubA04_Good,   CharaID.c02_05, BalloonType.NORMAL, Staff.Normal_SubA04_Normal,   CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 400, Staff.Normal_SubA05_Common,                CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 500, Staff.Normal_SubA06_Good,   CharaID.c02_06, BalloonType.LOUD,   Staff.Normal_SubA06_Normal,   CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 600, Staff.Normal_SubA07_Good,   CharaID.c02_05, BalloonType.NORMAL, Staff.Normal_SubA07_Normal,   CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 700, Staff.Normal_SubA08_Common,                CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 800, Staff.Normal_SubA09_Good,   CharaID.c02_06, BalloonType.NORMAL, Staff.Normal_SubA09_Normal,   CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 900, Staff.Normal_SubA10_Common,                CharaID.c02_03, BalloonType.NORMAL));
-            mScenarioData.Add(new ScenarioData( 999, Staff.Normal_SubA11_Good,   CharaID.c02_07, BalloonType.NORMAL, Staff.Normal_SubA11_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData(   0, Scenario.Normal_SubA01_Common,                CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 100, Scenario.Normal_SubA02_Common,                CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 200, Scenario.Normal_SubA03_Good,   CharaID.c02_05, BalloonType.NORMAL, Scenario.Normal_SubA03_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 300, Scenario.Normal_SubA04_Good,   CharaID.c02_05, BalloonType.NORMAL, Scenario.Normal_SubA04_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 400, Scenario.Normal_SubA05_Common,                CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 500, Scenario.Normal_SubA06_Good,   CharaID.c02_06, BalloonType.LOUD,   Scenario.Normal_SubA06_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 600, Scenario.Normal_SubA07_Good,   CharaID.c02_05, BalloonType.NORMAL, Scenario.Normal_SubA07_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 700, Scenario.Normal_SubA08_Common,                CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 800, Scenario.Normal_SubA09_Good,   CharaID.c02_06, BalloonType.NORMAL, Scenario.Normal_SubA09_Normal,   CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 900, Scenario.Normal_SubA10_Common,                CharaID.c02_03, BalloonType.NORMAL));
+            mScenarioData.Add(new ScenarioData( 999, Scenario.Normal_SubA11_Good,   CharaID.c02_07, BalloonType.NORMAL, Scenario.Normal_SubA11_Normal,   CharaID.c02_03, BalloonType.NORMAL));
 
             // Shows the opening portrait before the first scene fires.
             ChangeOrder(null, CharaID.c02_03, null);

@@ -768,40 +768,39 @@ namespace JewelryMaster
 										}
 
 										// Measures the largest solid square-like block of this
-										// colour to size the effect. nHeight runs along x and
-										// nWidth along y, despite the names. The scan stops at the
+										// colour to size the effect. The scan stops at the
 										// first part of another type or colour. The code assumes
 										// the field's border prevents reading past the array.
-										int nHeight = 0;
 										int nWidth = 0;
-										bool bTemp = true;
-										while (bTemp)
+										int nHeight = 0;
+										bool bMatch = true;
+										while (bMatch)
 										{
-											nHeight++;
-											parts = Global.mField.mParts[y, x + nHeight];
+											nWidth++;
+											parts = Global.mField.mParts[y, x + nWidth];
 											if ((parts.mType != PartsType.JEWEL) || ((int)parts.mColor != nColor))
 											{
-												bTemp = false;
+												bMatch = false;
 											}
 										}
 
-										for (int h = 1; h <= nHeight; h++)
+										for (int w = 1; w <= nWidth; w++)
 										{
-											nWidth = 0;
-											bTemp = true;
-											while (bTemp)
+											nHeight = 0;
+											bMatch = true;
+											while (bMatch)
 											{
-												if (h == 1)
+												if (w == 1)
 												{
 													break;
 												}
-												nWidth++;
-												for (int w = 0; w < h; w++)
+												nHeight++;
+												for (int i = 0; i < w; i++)
 												{
-													parts = Global.mField.mParts[y + nWidth, x + w];
+													parts = Global.mField.mParts[y + nHeight, x + i];
 													if ((parts.mType != PartsType.JEWEL) || ((int)parts.mColor != nColor))
 													{
-														bTemp = false;
+														bMatch = false;
 														break;
 													}
 												}
@@ -809,9 +808,9 @@ namespace JewelryMaster
 											// Shapes of width 1 or height 1 are not counted. For
 											// example, a 3-by-2 group scores an effect size of 6,
 											// but a single line scores 0.
-											if ((h != 1) && (nWidth != 1) && (nEffectSize < h * nWidth))
+											if ((w != 1) && (nHeight != 1) && (nEffectSize < w * nHeight))
 											{
-												nEffectSize = h * nWidth;
+												nEffectSize = w * nHeight;
 											}
 										}
 									}
@@ -824,7 +823,7 @@ namespace JewelryMaster
 										SParts parts = Global.mField.mParts[y, x];
 										if ((parts.mType == PartsType.JEWEL) && ((int)parts.mColor == nColor))
 										{
-											Vector3 vEffecPos = new Vector3(vFieldCenterPos.X + x * Global.DRAW_PARTS_SIZE,
+											Vector3 vEffectPos = new Vector3(vFieldCenterPos.X + x * Global.DRAW_PARTS_SIZE,
 												vFieldCenterPos.Y + y * Global.DRAW_PARTS_SIZE, 0);
 											for (int nLevel = 1; nLevel <= 3; nLevel++)
 											{
@@ -835,11 +834,11 @@ namespace JewelryMaster
 													// replay stream.
 													if (Global.mField.mParts[y, x].mColor == PartsColor.WHITE)
 													{
-														Global.mExplode.CreateFire(vEffecPos, nLevel, (PartsColor)Global.mRand.Next(1, 6), 0);
+														Global.mExplode.CreateFire(vEffectPos, nLevel, (PartsColor)Global.mRand.Next(1, 6), 0);
 													}
 													else
 													{
-														Global.mExplode.CreateFire(vEffecPos, nLevel, Global.mField.mParts[y, x].mColor, 0);
+														Global.mExplode.CreateFire(vEffectPos, nLevel, Global.mField.mParts[y, x].mColor, 0);
 													}
 												}
 											}
@@ -920,15 +919,15 @@ namespace JewelryMaster
 
 							Vector3 vPicturePos = new Vector3(vFieldCenterPos.X + 5 * Global.DRAW_PARTS_SIZE,
 								vFieldCenterPos.Y + 9 * Global.DRAW_PARTS_SIZE, 0);
-							PartsColor ePindColor = (PartsColor)Global.mRand.Next(1, 6); ;
-							PartsColor ePindColor2 = (PartsColor)Global.mRand.Next(1, 6); ;
+							PartsColor eFireColor = (PartsColor)Global.mRand.Next(1, 6);
+							PartsColor eFireColor2 = (PartsColor)Global.mRand.Next(1, 6);
 
 							for (int nLevel = 1; nLevel <= 14; nLevel++)
 							{
 								for (int nSpeed = 0; nSpeed < nLevel * 2; nSpeed++)
 								{
-									Global.mExplode.CreateFire(vPicturePos, nLevel * 0.5f, ePindColor, 0);
-									Global.mExplode.CreateFire(vPicturePos, nLevel * 0.5f, ePindColor2, 0);
+									Global.mExplode.CreateFire(vPicturePos, nLevel * 0.5f, eFireColor, 0);
+									Global.mExplode.CreateFire(vPicturePos, nLevel * 0.5f, eFireColor2, 0);
 								}
 							}
 						}
@@ -1057,13 +1056,13 @@ namespace JewelryMaster
 								{
 									Global.mField.mParts[y, x].mType = PartsType.BLANK;
 
-									Vector3 vEffecPos = new Vector3(vFieldCenterPos.X + x * Global.DRAW_PARTS_SIZE,
+									Vector3 vEffectPos = new Vector3(vFieldCenterPos.X + x * Global.DRAW_PARTS_SIZE,
 										vFieldCenterPos.Y + y * Global.DRAW_PARTS_SIZE, 0);
 									for (Int32 nLevel = 1; nLevel <= 3; nLevel++)
 									{
 										for (Int32 nSpeed = 0; nSpeed < nLevel * 3; nSpeed++)
 										{
-											Global.mExplode.CreateFire(vEffecPos, nLevel, PartsColor.BLACK, 0);
+											Global.mExplode.CreateFire(vEffectPos, nLevel, PartsColor.BLACK, 0);
 										}
 									}
 								}
@@ -1139,12 +1138,12 @@ namespace JewelryMaster
 						vPos.Y += Global.mRand.Next(-270, 270);
 
 						Vector3 vPicturePos = new Vector3(vPos.X, vPos.Y, 0);
-						PartsColor ePindColor = (PartsColor)Global.mRand.Next(1, 6); ;
+						PartsColor eFireColor = (PartsColor)Global.mRand.Next(1, 6);
 						for (Int32 nLevel = 1; nLevel <= 15; nLevel++)
 						{
 							for (Int32 nSpeed = 0; nSpeed < nLevel * 3; nSpeed++)
 							{
-								Global.mExplode.CreateFire(vPicturePos, nLevel * 0.3f, ePindColor, 0);
+								Global.mExplode.CreateFire(vPicturePos, nLevel * 0.3f, eFireColor, 0);
 							}
 						}
 					}
@@ -1555,12 +1554,12 @@ namespace JewelryMaster
 					vParamPos = Global.mFont.MeasureString(strParamBuff);
 					spriteBatch.DrawString(Global.mFont, strParamBuff, Global.DRAW_PARAM_POS + new Vector2(370 - vParamPos.X, 432), Color.White);
 
-					int nPlayHour = Global.mGameParam.mPlayTime / 3600;
-					int nPlayMinute = (Global.mGameParam.mPlayTime % 3600) / 60;
+					int nPlayMinute = Global.mGameParam.mPlayTime / 3600;
+					int nPlaySecond = (Global.mGameParam.mPlayTime % 3600) / 60;
 					// The last field shows hundredths of a second, assuming 60 ticks per second.
-					// For example, 3725 ticks shows as 00:01:08.
-					int nPlaySlcond = (Global.mGameParam.mPlayTime % 60) * 100 / 60;
-					strParamBuff = string.Format(string.Format("{0:00}:{1:00}:{2:00}", nPlayHour, nPlayMinute, nPlaySlcond));
+					// For example, 3725 ticks shows as 01:02:08.
+					int nPlayHundredth = (Global.mGameParam.mPlayTime % 60) * 100 / 60;
+					strParamBuff = string.Format("{0:00}:{1:00}:{2:00}", nPlayMinute, nPlaySecond, nPlayHundredth);
 					vParamPos = Global.mFont.MeasureString(strParamBuff);
 					spriteBatch.DrawString(Global.mFont, strParamBuff, Global.DRAW_PARAM_POS + new Vector2(370 - vParamPos.X, 608), Color.White);
 

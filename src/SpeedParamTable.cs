@@ -123,7 +123,7 @@ namespace JewelryMaster
         /// Appends a maximum-speed row and jumps to it, so later Move calls return at once. Each
         /// call appends one more row.
         /// </summary>
-        public void Panish()
+        public void Punish()
         {
             this.mParamList.Add(new SpeedParam(999, 1, 20, 10, 17, 8, 4));
             this.mParamIdx = this.mParamList.Count - 1;
@@ -138,10 +138,10 @@ namespace JewelryMaster
         public int mEraseDelay;
         public int mEraseCycle;
         public int mBigEraseCycle;
-        public SpeedParam(int _Level, int _Speed, int _DownRepeat, int _LockDelay, int _EraseDelay, int _EraseCycle, int _BigEraseCycle)
+        public SpeedParam(int _Level, int _DownCycle, int _DownRepeat, int _LockDelay, int _EraseDelay, int _EraseCycle, int _BigEraseCycle)
         {
             this.mLevel = _Level;
-            this.mDownCycle = _Speed;
+            this.mDownCycle = _DownCycle;
             this.mDownRepeat = _DownRepeat;
             this.mLockDelay = _LockDelay;
             this.mEraseDelay = _EraseDelay;

@@ -19,9 +19,9 @@ namespace JewelryMaster
         SceneID mNextSceneID;
 
         // レターボックス
-        bool mReterBox;
-        Rectangle mReterBoxTop;
-        Rectangle mReterBoxBottom;
+        bool mLetterBox;
+        Rectangle mLetterBoxTop;
+        Rectangle mLetterBoxBottom;
 
         public Transition(Game game)
             : base(game)
@@ -48,9 +48,9 @@ namespace JewelryMaster
             // bars outside the 0–1080 range cover it.
             if(_Offset.Y > 1.0f)
             {
-                this.mReterBox = true;
-                this.mReterBoxTop = new Rectangle(0, -640, 1920, 640);
-                this.mReterBoxBottom = new Rectangle(0, 1080, 1920, 640);
+                this.mLetterBox = true;
+                this.mLetterBoxTop = new Rectangle(0, -640, 1920, 640);
+                this.mLetterBoxBottom = new Rectangle(0, 1080, 1920, 640);
             }
         }
         public override void Initialize()
@@ -93,10 +93,10 @@ namespace JewelryMaster
         {
             this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
             this.spriteBatch.Draw(this.mBgTex, new Rectangle(0, 0, 1920, 1080), this.mColor);
-            if (this.mReterBox != false)
+            if (this.mLetterBox != false)
             {
-                this.spriteBatch.Draw(this.mBgTex, this.mReterBoxTop, Color.Black);
-                this.spriteBatch.Draw(this.mBgTex, this.mReterBoxBottom, Color.Black);
+                this.spriteBatch.Draw(this.mBgTex, this.mLetterBoxTop, Color.Black);
+                this.spriteBatch.Draw(this.mBgTex, this.mLetterBoxBottom, Color.Black);
             }
             if (StorageManager.IsLoading == true)
             {

@@ -121,17 +121,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         internal readonly List<SignedInGamer> mGamers = new List<SignedInGamer>();
 
-        public Enumerator GetEnumerator() { return new Enumerator(mGamers.GetEnumerator()); }
-
-        public struct Enumerator : IDisposable
-        {
-            private List<SignedInGamer>.Enumerator mInner;
-
-            internal Enumerator(List<SignedInGamer>.Enumerator inner) { mInner = inner; }
-
-            public SignedInGamer Current { get { return mInner.Current; } }
-            public bool MoveNext() { return mInner.MoveNext(); }
-            public void Dispose() { mInner.Dispose(); }
-        }
+        public List<SignedInGamer>.Enumerator GetEnumerator() { return mGamers.GetEnumerator(); }
     }
 }
