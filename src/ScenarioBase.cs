@@ -486,8 +486,7 @@ namespace JewelryMaster
                 }
                 if (mMessage.mNowObj != null)
                 {
-                    Rectangle _Safe = Global.SAFE_AREA;
-                    Vector2 _Draw = new Vector2(_Safe.Left, Global.SAFE_AREA.Top);
+                    Vector2 _Draw = new Vector2(Global.SAFE_AREA.Left, Global.SAFE_AREA.Top);
                     string _str = (string)mMessage.mNowObj;
                     int _lines = _str.Split('\n').Length;
                     // Vertically centres text of up to three lines: each missing line moves it

@@ -1305,7 +1305,7 @@ namespace JewelryMaster
 						|| (input.CurrentGamePadStates.Triggers != input.LastGamePadStates.Triggers))
 					{
 						Global.mStateTime = 0;
-						mAlpha.A = (byte)255;
+						mAlpha.A = 255;
 					}
 					break;
 
@@ -1577,22 +1577,22 @@ namespace JewelryMaster
 						vButPos.X -= Global.DRAW_BUTTON_SIZE;
 						vButPos.Y -= Global.DRAW_BUTTON_SIZE;
 						spriteBatch.Draw(mButtonTex, vButPos,
-							new Rectangle((int)Global.DRAW_BUTTON_SIZE * 13, 0, (int)Global.DRAW_BUTTON_SIZE, (int)Global.DRAW_BUTTON_SIZE), butColor);
+							new Rectangle(Global.DRAW_BUTTON_SIZE * 13, 0, Global.DRAW_BUTTON_SIZE, Global.DRAW_BUTTON_SIZE), butColor);
 						vButPos.X -= Global.DRAW_BUTTON_SIZE;
 						spriteBatch.Draw(mButtonTex, vButPos,
-							new Rectangle(0, 0, (int)Global.DRAW_BUTTON_SIZE, (int)Global.DRAW_BUTTON_SIZE), Color.White);
+							new Rectangle(0, 0, Global.DRAW_BUTTON_SIZE, Global.DRAW_BUTTON_SIZE), Color.White);
 					}
 
-					if ((((int)Debug.mDebugOutput & 0x1) > 0) && (((int)Debug.mDebugOutput & 0x4) > 0))
+					if (((Debug.mDebugOutput & 0x1) > 0) && ((Debug.mDebugOutput & 0x4) > 0))
 					{
-						strParamBuff = string.Format(string.Format("{0}", Global.mGameParam.mGoodWill));
+						strParamBuff = string.Format("{0}", Global.mGameParam.mGoodWill);
 						vParamPos = Global.mFont.MeasureString(strParamBuff);
 						spriteBatch.DrawString(Global.mFont, strParamBuff, Global.DRAW_PARAM_POS + new Vector2(370 - vParamPos.X, 784), Color.White);
 					}
 					spriteBatch.End();
 				}
 
-				if (((int)Debug.mDebugOutput & 0x1) > 0)
+				if ((Debug.mDebugOutput & 0x1) > 0)
 				{
 					Global.mDebugMsg.Draw(spriteBatch);
 				}

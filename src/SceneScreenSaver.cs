@@ -109,8 +109,8 @@ namespace JewelryMaster
                     case State.FadeIn:
                         // 60 steps of 1/60 bring alpha to 1. The value is then set to exactly 1 to
                         // remove float drift.
-                        mAlpha += 1f / 60;
-                        if (mTime >= 60)
+                        mAlpha += 1f / FadeInSpeed;
+                        if (mTime >= FadeInSpeed)
                         {
                             mAlpha = 1;
                             mTime = 0;
@@ -126,8 +126,8 @@ namespace JewelryMaster
                         break;
                     case State.FadeOut:
                         // Mirrors the fade-in, and the value is set to exactly 0 at the end.
-                        mAlpha -= 1f / 60;
-                        if (mTime >= 60)
+                        mAlpha -= 1f / FadeOutSpeed;
+                        if (mTime >= FadeOutSpeed)
                         {
                             mAlpha = 0;
                             mTime = 0;
@@ -313,13 +313,13 @@ namespace JewelryMaster
                                 switch (Global.mMode)
                                 {
                                     case GameMode.NORMAL:
-                                        bgComponent = new BG_Normal((Game)base.Game);
+                                        bgComponent = new BG_Normal(base.Game);
                                         break;
                                     case GameMode.HARD:
-                                        bgComponent = new BG_Hard((Game)base.Game);
+                                        bgComponent = new BG_Hard(base.Game);
                                         break;
                                     case GameMode.ANOTHER:
-                                        bgComponent = new BG_Another((Game)base.Game);
+                                        bgComponent = new BG_Another(base.Game);
                                         break;
                                 }
                                 base.Game.Components.Add(bgComponent);

@@ -9,14 +9,14 @@ namespace JewelryMaster
         /// Indexed by chain length. Chains of 0 and 1 earn nothing. Anything past the last slot
         /// earns the last value, so a chain of 3 gives 3000 and a chain of 10 gives 10000.
         /// </summary>
-        private static readonly int[] ChainBonus = new int[] { 0, 0, 0x3e8, 0xbb8, 0x1388, 0x1b58, 0x2710 };
+        private static readonly int[] ChainBonus = new int[] { 0, 0, 1000, 3000, 5000, 7000, 10000 };
         /// <summary>
         /// Indexed by the number of jewels in the group. The rate rises slowly from 1.0 and is
         /// capped at 2.0 from the last slot onwards.
         /// </summary>
         private static readonly int[] CountBonus = new int[] { 
-            10, 10, 10, 10, 10, 10, 11, 11, 11, 12, 12, 12, 13, 13, 13, 14, 14, 14, 15, 15, 15, 0x10, 0x10, 0x10, 
-            0x11, 0x11, 0x11, 0x12, 0x12, 0x12, 0x13, 0x13, 0x13, 0x13, 0x13, 0x13, 0x14, 0x14, 0x14, 0x14, 0x14, 0x14, 
+            10, 10, 10, 10, 10, 10, 11, 11, 11, 12, 12, 12, 13, 13, 13, 14, 14, 14, 15, 15, 15, 16, 16, 16, 
+            17, 17, 17, 18, 18, 18, 19, 19, 19, 19, 19, 19, 20, 20, 20, 20, 20, 20, 
             20, 20, 20, 20, 20, 20, 20, 20, 20
          };
         /// <summary>
@@ -29,8 +29,8 @@ namespace JewelryMaster
         /// of 2.0.
         /// </summary>
         private static readonly int[] RectBonus = new int[] { 
-            10, 10, 10, 10, 12, 12, 12, 12, 12, 13, 13, 13, 15, 15, 15, 15, 0x10, 0x11, 0x11, 0x11, 0x12, 0x12, 0x12, 0x12, 
-            0x13, 0x13, 0x13, 0x13, 0x13, 0x13, 0x14, 0x14, 0x14, 0x14, 0x14, 0x14, 20
+            10, 10, 10, 10, 12, 12, 12, 12, 12, 13, 13, 13, 15, 15, 15, 15, 16, 17, 17, 17, 18, 18, 18, 18, 
+            19, 19, 19, 19, 19, 19, 20, 20, 20, 20, 20, 20, 20
          };
 
         public static void Chain(int _Chain)
@@ -67,8 +67,7 @@ namespace JewelryMaster
             int countRate = 0;
             int levelRate = 0;
             int score = 0;
-            PartsColor color = _Color;
-            switch (color)
+            switch (_Color)
             {
                 case PartsColor.RED:
                 case PartsColor.GREEN:
@@ -123,7 +122,7 @@ namespace JewelryMaster
             {
                 Global.mDebugMsg.AddMsg(string.Format("宝石消去:{0}{1}個({2})", _Color, _Count, _RectSize));
                 // The rates are printed as decimals by dividing each tenths value by 10.
-                Global.mDebugMsg.AddMsg(string.Format("{0}×{1}×({2}＋{3})×{4}＝{5}", new object[] { colorScore, _Count, ((float) rectRate) / 10f, ((float) countRate) / 10f, ((float) levelRate) / 10f, score }));
+                Global.mDebugMsg.AddMsg(string.Format("{0}×{1}×({2}＋{3})×{4}＝{5}", colorScore, _Count, rectRate / 10f, countRate / 10f, levelRate / 10f, score));
             }
         }
 

@@ -37,8 +37,7 @@ namespace JewelryMaster
 
             // The scale is set by width alone. If the screen is taller than 16:9, the scaled image
             // leaves bands above and below.
-            var _HScale = (float)_ScreenWidth / 1920;
-            var _Scale = _HScale;
+            var _Scale = (float)_ScreenWidth / 1920;
 
             Vector2 _Offset = new Vector2(
                 (1920 * _Scale - _ScreenWidth) / -2f,
@@ -92,7 +91,7 @@ namespace JewelryMaster
         public override void Draw(GameTime gameTime)
         {
             this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
-            this.spriteBatch.Draw(this.mBgTex, new Rectangle(0, 0, 1920, 1080), this.mColor);
+            this.spriteBatch.Draw(this.mBgTex, Global.VIEW_AREA, this.mColor);
             if (this.mLetterBox != false)
             {
                 this.spriteBatch.Draw(this.mBgTex, this.mLetterBoxTop, Color.Black);
