@@ -98,8 +98,7 @@ namespace JewelryMaster
                 // expected colour with any other colour does not match.
                 if (_DeleteColor == (1 << ((int) this.mNextColor)))
                 {
-                    PartsColor mNextColor = this.mNextColor;
-                    switch (mNextColor)
+                    switch (this.mNextColor)
                     {
                         case PartsColor.RED:
                             this.mNextColor = PartsColor.GREEN;

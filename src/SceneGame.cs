@@ -161,7 +161,7 @@ namespace JewelryMaster
 						}
 						else
 						{
-							SaveData.Replay replay = SaveData.mReplayList[(int)Global.mRecordIdx];
+							SaveData.Replay replay = SaveData.mReplayList[Global.mRecordIdx];
 							Global.mGameParam.mScenario = replay.mScenario;
 							Global.mState = GameState.GAME_INIT;
 						}
@@ -457,7 +457,7 @@ namespace JewelryMaster
 					// Random calls during play repeat exactly.
 					if (Global.mGameParam.mReplay)
 					{
-						SaveData.Replay replay = SaveData.mReplayList[(int)Global.mRecordIdx];
+						SaveData.Replay replay = SaveData.mReplayList[Global.mRecordIdx];
 						Global.mGameParam.mRandSeed = replay.mRandSeed;
 						Global.mGameParam.mGoodWill = replay.mGoodWill;
 						replay.mInputData.CopyTo(Global.mGameParam.mInputData, 0);
